@@ -161,6 +161,7 @@ public class GameManager : MonoBehaviour
 		myBackground.resizeBackground();
 
         initAllValues();
+        AIinit();
         
         gameView.showMultiplayerOpponentInfo(false, string.Empty);
         initPointsTags(NumPlayers);
@@ -720,6 +721,7 @@ public class GameManager : MonoBehaviour
         bool thereIsSavedData = PlayerPrefs.HasKey("game_type_index");
         if (!thereIsSavedData)
         {
+            uiManager.initSystemLanguageCode();
             refreshBackground(0);
         }
         else
@@ -731,7 +733,7 @@ public class GameManager : MonoBehaviour
             {
                 settings_deck_index = 0;
             }
-            drawAllCards();
+            StartCoroutine(drawAllCards());
             SetMusicVolume(musicVolume);
             SwitchMusic(there_is_music, 0);
         }
@@ -2337,6 +2339,8 @@ public class GameManager : MonoBehaviour
 						 pTypes[i] == PlayerModel.playerType.Owner)
 			{
 				player[i].status = PlayerModel.playerStatus.playerStatusSitting;
+				if (pTypes[i] == PlayerModel.playerType.AI)
+					player[i].ai_index = (PlayerModel.aiIndex)((2 - myRules.DifficultyLevelStore) * 2 + UnityEngine.Random.Range(0, 2));
 				PointerPlayers[NumSittingPlayers] = i;
 				NumSittingPlayers++;
 			}
@@ -2350,6 +2354,7 @@ public class GameManager : MonoBehaviour
         }
 
         // refresh game options
+        forceRestartGame = false;
         numHands = newNumHands;
         startingBudget = newStartingBudget;
         maxBet = newMaxBet;

@@ -83,7 +83,7 @@ public class multiplayerSupport : MonoBehaviour
 	private string MPAppID = "APP_ID";
 
 	private string renravikMPappKey = "YOUR_APP_KEY";
-	private string renravikMPURL = "https://multiplayer.example/mp/APP_ID/";
+	public string renravikMPURL = "https://multiplayer.example/mp/APP_ID/";
 	private int renravikMPemptyMsgCountLimit = 60;
 
 	public string opponentName = string.Empty;
