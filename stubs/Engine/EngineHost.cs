@@ -161,6 +161,12 @@ public static class EngineHost
 		return string.Join("\n", lines);
 	}
 
+	/// <summary>The first component of that type in the scene, for a test to read.</summary>
+	public static T Find<T>() where T : Component
+	{
+		return components.OfType<T>().FirstOrDefault(c => c.gameObject.inScene);
+	}
+
 	/// <summary>Saves PlayerPrefs, as the player does when it closes.</summary>
 	public static void End()
 	{

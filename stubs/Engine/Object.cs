@@ -35,17 +35,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static T Instantiate<T>(T original) where T : Component
-		{
-			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject copy = CopyTree(original.gameObject, null, map);
-			foreach (var pair in map)
-				if (pair.Key is Component from && !(from is Transform))
-					CopyFields(from, pair.Value, map);
-			EngineHost.Activate(copy);
-			return (T)map[original];
-		}
-
 		public static void Destroy(Object obj)
 		{
 			if (obj is GameObject g)
@@ -370,6 +359,9 @@ namespace UnityEngine
 					resumeFrame = EngineHost.frame;
 					break;
 			}
+			// Waits that end in the same frame resume in the order they were yielded.
+			EngineHost.coroutines.Remove(this);
+			EngineHost.coroutines.Add(this);
 		}
 	}
 
