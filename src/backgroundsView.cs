@@ -23,11 +23,6 @@ public class backgroundsView : MonoBehaviour {
 		}
 	}
 
-	public bool isVisible()
-	{
-		return holdingCanvas.isActiveAndEnabled;
-	}
-
 	void refreshLanguage()
 	{
 		TextTitle.text = LanguageManager.Instance.GetTextValue ("L_Backgrounds");

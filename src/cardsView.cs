@@ -24,11 +24,6 @@ public class cardsView : MonoBehaviour {
 		}
 	}
 
-	public bool isVisible()
-	{
-		return holdingCanvas.isActiveAndEnabled;
-	}
-
 	void refreshLanguage()
 	{
 		TextTitle.text = LanguageManager.Instance.GetTextValue ("L_Cards");

@@ -41,11 +41,6 @@ public class setupGameView : MonoBehaviour {
 			refreshLanguage ();
 	}
 
-	public bool isVisible()
-	{
-		return holdingCanvas.isActiveAndEnabled;
-	}
-
 	public void ResetViewToDefaultValues(string currency)
 	{
 		this.currency = currency;

@@ -30,11 +30,6 @@ public class shopView : MonoBehaviour, IStoreListener {
 		}
 	}
 
-	public bool isVisible()
-	{
-		return holdingCanvas.isActiveAndEnabled;
-	}
-
 	void refreshLanguage()
 	{
 		TextTitle.text = LanguageManager.Instance.GetTextValue ("L_Shop");

@@ -33,11 +33,6 @@ public class statsView : MonoBehaviour {
 		}
 	}
 
-	public bool isVisible()
-	{
-		return holdingCanvas.isActiveAndEnabled;
-	}
-
 	void refreshLanguage()
 	{
 		TextTitle.text = LanguageManager.Instance.GetTextValue ("L_Stats");

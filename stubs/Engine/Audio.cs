@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 
 		/// <summary>Seconds; 0 when unknown.</summary>
@@ -13,7 +12,7 @@ namespace UnityEngine
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 
 		/// <summary>A .wav (RIFF chunks) or .ogg (Vorbis header and last page's granule) file's length.</summary>
@@ -28,7 +27,6 @@ namespace UnityEngine
 					string id = Text(b, at, 4);
 					if (id == "fmt ")
 					{
-						clip.channels = BitConverter.ToInt16(b, at + 10);
 						clip.frequency = BitConverter.ToInt32(b, at + 12);
 						blockAlign = BitConverter.ToInt16(b, at + 20);
 					}
@@ -39,7 +37,6 @@ namespace UnityEngine
 			else if (b.Length > 40 && Text(b, 0, 4) == "OggS")
 			{
 				int packet = 27 + b[26];
-				clip.channels = b[packet + 11];
 				clip.frequency = BitConverter.ToInt32(b, packet + 12);
 				for (int at = b.Length - 14; at >= 0; at--)
 					if (Text(b, at, 4) == "OggS")
@@ -59,7 +56,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		bool playing;
 		double startedAt;
 

@@ -242,14 +242,6 @@ public static class EngineHost
 				co.done = true;
 	}
 
-	internal static void Forget(Component c)
-	{
-		components.Remove(c);
-		foreach (Coroutine co in coroutines)
-			if (co.owner == c)
-				co.done = true;
-	}
-
 	/// <summary>Calls a parameterless method of that name (private ones too) if the component has one.</summary>
 	internal static void Call(Component c, string name, bool publicOnly = false)
 	{

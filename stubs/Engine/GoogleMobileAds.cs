@@ -17,7 +17,6 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs {
-		public string Message;
 	}
 
 	/// <summary>An ad request; the test devices and extras go nowhere.</summary>
@@ -47,10 +46,6 @@ namespace GoogleMobileAds.Api {
 
 		public void LoadAd(AdRequest request) {
 			AdsRecord.Calls.Add("BannerView.LoadAd");
-		}
-
-		public void Show() {
-			AdsRecord.Calls.Add("BannerView.Show");
 		}
 
 		public void Hide() {

@@ -21,8 +21,6 @@ namespace UnityEngine
 			set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
 		}
 
-		public override string ToString() => name + " (" + GetType().Name + ")";
-
 		/// <summary>Deep copy of the tree and its components, placed in the scene and woken at once.</summary>
 		public static GameObject Instantiate(GameObject original)
 		{
@@ -33,23 +31,6 @@ namespace UnityEngine
 					CopyFields(from, pair.Value, map);
 			EngineHost.Activate(copy);
 			return copy;
-		}
-
-		public static void Destroy(Object obj)
-		{
-			if (obj is GameObject g)
-			{
-				g.inScene = false;
-				g.transform.SetParent(null, false);
-				EngineHost.roots.Remove(g);
-				foreach (Component c in g.GetComponentsInChildren<Component>(true))
-					EngineHost.Forget(c);
-			}
-			else if (obj is Component c)
-			{
-				c.gameObject.components.Remove(c);
-				EngineHost.Forget(c);
-			}
 		}
 
 		static GameObject CopyTree(GameObject original, Transform parent, Dictionary<object, object> map)
@@ -138,10 +119,6 @@ namespace UnityEngine
 			this.name = name;
 			transform = (Transform)Attach(new Transform());
 			EngineHost.roots.Add(this);
-		}
-
-		public GameObject() : this("New Game Object")
-		{
 		}
 
 		public GameObject gameObject => this;
@@ -236,8 +213,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -274,26 +249,6 @@ namespace UnityEngine
 			EngineHost.coroutines.Add(co);
 			co.Advance();
 			return co;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in EngineHost.coroutines)
-				if (co.routine == routine)
-					co.done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in EngineHost.coroutines)
-				if (co.owner == this)
-					co.done = true;
 		}
 	}
 
@@ -365,7 +320,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
@@ -392,12 +347,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		static Vector3 Unscale(Vector3 v, Vector3 s) => new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
@@ -432,11 +381,5 @@ namespace UnityEngine
 					return child;
 			return null;
 		}
-
-		public int childCount => children.Count;
-
-		public Transform GetChild(int index) => children[index];
-
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}
 }

@@ -1,5 +1,5 @@
 // Plain stand-in for Unity's engine: the device and the app (PlayerPrefs, Application, SystemInfo, Debug,
-// NetworkReachability, RuntimePlatform, DeviceType).
+// NetworkReachability, DeviceType).
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text.Json;
@@ -45,7 +45,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => Prefs.Remove(key);
-		public static void DeleteAll() => Prefs.Clear();
 
 		public static void Save()
 		{
@@ -63,21 +62,14 @@ namespace UnityEngine
 
 	public enum NetworkReachability
 	{
-		NotReachable,
 		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
-	}
-
-	public enum RuntimePlatform
-	{
-		Android
 	}
 
 	public static class Application
 	{
 		public static string version => "1.0";
 		public static string productName => "Seven and a Half";
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// <summary>Saves PlayerPrefs and asks the host to end.</summary>
@@ -96,9 +88,6 @@ namespace UnityEngine
 
 	public enum DeviceType
 	{
-		Unknown,
-		Handheld,
-		Console,
 		Desktop
 	}
 
@@ -113,7 +102,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 	}
 }

@@ -1,20 +1,15 @@
 // Plain stand-in for Unity's engine: screen, camera, sprites, the Resources folder and the clock
-// (Screen, Camera, SpriteRenderer, Sprite, Resources, TextAsset, Time).
+// (Screen, Camera, SpriteRenderer, Sprite, Resources, Time).
 namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time => (float)EngineHost.clock;
 		public static float deltaTime => EngineHost.FrameTime;
-		public static int frameCount => EngineHost.frame;
 	}
 
 	public enum ScreenOrientation
 	{
 		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
 		AutoRotation
 	}
 
@@ -33,7 +28,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		/// <summary>The first enabled camera on an active object.</summary>
@@ -57,7 +51,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -82,31 +75,18 @@ namespace UnityEngine
 		}
 	}
 
-	public class TextAsset : Object
-	{
-		public string text { get; }
-
-		internal TextAsset(string name, string text)
-		{
-			this.name = name;
-			this.text = text;
-		}
-	}
-
 	/// <summary>
 	/// Reads the Resources folder beside the program: .png as Sprite (size from the PNG header), .wav and
-	/// .ogg as AudioClip, .txt as TextAsset. Each file is read once.
+	/// .ogg as AudioClip. Each file is read once.
 	/// </summary>
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		static readonly (string ext, Type type)[] kinds = { (".png", typeof(Sprite)), (".wav", typeof(AudioClip)), (".ogg", typeof(AudioClip)), (".txt", typeof(TextAsset)) };
+		static readonly (string ext, Type type)[] kinds = { (".png", typeof(Sprite)), (".wav", typeof(AudioClip)), (".ogg", typeof(AudioClip)) };
 
 		static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-		public static Object Load(string path) => Load(path, typeof(Object));
 
 		public static Object Load(string path, Type type)
 		{
@@ -141,9 +121,6 @@ namespace UnityEngine
 				case ".png":
 					byte[] png = File.ReadAllBytes(file);
 					o = new Sprite(name, BigEndian(png, 16), BigEndian(png, 20));
-					break;
-				case ".txt":
-					o = new TextAsset(name, File.ReadAllText(file));
 					break;
 				default:
 					o = AudioClip.Read(name, File.ReadAllBytes(file));

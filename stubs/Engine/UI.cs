@@ -10,31 +10,18 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
-	/// <summary>Has no clips, so a played animation ends within the frame it was played in.</summary>
+	/// <summary>Has no clips: playing or rewinding shows nothing.</summary>
 	public class Animation : Behaviour
 	{
-		int playedFrame = -1;
-
-		public bool isPlaying => playedFrame == Time.frameCount;
-
 		public bool Play()
 		{
-			playedFrame = Time.frameCount;
 			return true;
 		}
 
 		public void Rewind()
 		{
-			playedFrame = -1;
-		}
-
-		public void Stop()
-		{
-			playedFrame = -1;
 		}
 	}
 }
@@ -49,8 +36,6 @@ namespace UnityEngine.Events
 		List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-		public void RemoveAllListeners() => listeners.Clear();
 
 		public void Invoke()
 		{
@@ -72,13 +57,11 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class Selectable : MonoBehaviour

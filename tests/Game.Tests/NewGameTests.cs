@@ -7,6 +7,7 @@ public class NewGameTests
 	public void StartButtonSeatsTheSetupValues()
 	{
 		using Table table = new Table();
+		UnityEngine.Random.InitState(3);
 		table.Tap("buttonStartNewGame");
 		Assert.Contains("setupGameView/Canvas/buttonBudget/Text: 100 $", table.Screen);
 		table.Tap("buttonSeat5");
@@ -18,6 +19,8 @@ public class NewGameTests
 		Assert.Equal(200f, table.Get<float>("startingBudget"));
 		Assert.Equal(5f, table.Get<float>("minBet"));
 		Assert.True(table.Get<int>("Banco") >= 0);
+		Assert.Contains("sound_shuffle", EngineHost.PlayedSounds);
+		Assert.True(table.WaitForOwnerTurn());
 		Assert.True(table.Player(0).num_cards_in_hand > 0);
 	}
 }
