@@ -17,6 +17,8 @@ public sealed class Table : IDisposable
 	public Table(string mpURL = "http://127.0.0.1:9/")
 	{
 		this.mpURL = mpURL;
+		// The same deal on every run unless a test picks its own seed.
+		UnityEngine.Random.InitState(1);
 		Start();
 	}
 
