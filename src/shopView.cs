@@ -62,11 +62,6 @@ public class shopView : MonoBehaviour, IStoreListener {
 			delegateReference.enableAds (false);
 	}
 
-	public void OnInitializeFailed(InitializationFailureReason error)
-	{
-		Debug.Log ("Store not available: " + error);
-	}
-
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
 	{
 		delegateReference.enableAds (false);

@@ -101,7 +101,6 @@ namespace UnityEngine
 	/// <summary>Writes to stderr.</summary>
 	public static class Debug
 	{
-		public static void Log(object message) => Console.Error.WriteLine(message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 	}
 }

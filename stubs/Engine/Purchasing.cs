@@ -15,8 +15,6 @@ namespace UnityEngine.Purchasing {
 
 	public enum PurchaseFailureReason { PaymentDeclined }
 
-	public enum InitializationFailureReason { }
-
 	public interface IExtensionProvider {
 	}
 

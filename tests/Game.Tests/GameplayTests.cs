@@ -194,12 +194,15 @@ public class GameplayTests
 		Assert.Equal(mano + 1, table.Get<int>("Mano"));
 	}
 
-	/// <summary>What the table shows: names, budgets and the hand counter, and the seat whose turn it is.</summary>
+	/// <summary>The game's state: the turn, the hand, the banco, the deck's order and each seat's name, budget, bet and cards.</summary>
 	static string Snapshot(Table table)
 	{
-		string s = table.Get<int>("ActivePlayer") + "|" + table.Get<int>("Mano");
+		string s = table.Get<int>("ActivePlayer") + "|" + table.Get<int>("Mano") + "|" + table.Get<int>("Banco") + "|" + string.Join(",", table.Get<int[]>("deck_pointer"));
 		for (int seat = 0; seat < 6; seat++)
-			s += "|" + table.Player(seat).playerName + "=" + table.Player(seat).budget + "/" + table.Player(seat).num_cards_in_hand;
+		{
+			PlayerModel p = table.Player(seat);
+			s += "|" + p.playerName + " " + p.status + " " + p.budget + " " + p.bet + " [" + string.Join(",", p.hand.Take(p.num_cards_in_hand).Select(h => h.index_to_deck)) + "]";
+		}
 		return s;
 	}
 

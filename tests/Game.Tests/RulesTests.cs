@@ -115,21 +115,17 @@ public class RulesTests
 		Assert.False(table.Get<playerBudgetModel[]>("playersBudgets")[kicked].gameObject.activeSelf);
 	}
 
-	/// <summary>The message images are not in Resources, so the last-round slot gets a marker sprite to be seen by.</summary>
 	[Fact]
 	public void LastHandIsAnnouncedThenTheScoreScreenShows()
 	{
 		using Table table = Dealt();
 		gameViewUI view = table.Manager.gameView;
-		Sprite marker = Resources.Load<Sprite>("backgrounds/background1");
-		Sprite[] images = (Sprite[])typeof(gameViewUI).GetField("msgImages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-		images[(int)GameManager.playerActionType.LAST_ROUND] = marker;
 		table.Set("numHands", 2);
 		table.Tap("buttonStay");
 		bool announced = false;
 		for (float t = 0; t < 120 && !(table.Get<int>("Mano") == 2 && table.Manager.playerControls.buttonStay.gameObject.activeInHierarchy); t += EngineHost.FrameTime)
 		{
-			announced |= view.playerGameMsg.activeSelf && view.playerGameMsgBackground.GetComponent<Image>().sprite == marker;
+			announced |= view.playerGameMsg.activeSelf && view.playerGameMsgBackground.GetComponent<Image>().sprite.name == "message_last_round@2x";
 			table.Wait(EngineHost.FrameTime);
 		}
 		Assert.True(announced);
@@ -139,35 +135,4 @@ public class RulesTests
 			table.Wait(0.5f);
 		Assert.Contains("scoreView/Canvas/turnsValue: 2/2", table.Screen);
 	}
-
-	/// <summary>With seed 2 seat 2 has gone bust and paid, others hold bets and several cards.</summary>
-	[Fact]
-	public void GameInProgressComesBackAfterRestart()
-	{
-		using Table table = Dealt(2);
-		string[] keep = { "Banco", "ActivePlayer", "Mano", "numHands", "NumSittingPlayers", "top_index" };
-		int[] before = keep.Select(table.Get<int>).ToArray();
-		int[] order = (int[])table.Get<int[]>("PointerPlayers").Clone();
-		int[] deck = (int[])table.Get<int[]>("deck_pointer").Clone();
-		string[] seats = Enumerable.Range(0, 6).Select(s => Seat(table.Player(s))).ToArray();
-		string screen = Shown(table.Screen);
-		table.Restart();
-		table.Wait(1);
-		Assert.Contains("buttonContinue", table.Screen);
-		Assert.Equal(before, keep.Select(table.Get<int>).ToArray());
-		Assert.Equal(order, table.Get<int[]>("PointerPlayers"));
-		Assert.Equal(deck, table.Get<int[]>("deck_pointer"));
-		Assert.Equal(seats, Enumerable.Range(0, 6).Select(s => Seat(table.Player(s))).ToArray());
-		table.Tap("buttonContinue");
-		Assert.True(table.WaitForOwnerTurn());
-		string restored = Shown(table.Screen);
-		table.Tap("buttonStay");
-		table.Wait(20);
-		Assert.Equal(screen, restored);
-	}
-
-	static string Seat(PlayerModel p) => p.playerName + " " + p.status + " " + p.type + " " + p.budget + " " + p.bet + " [" + string.Join(",", p.hand.Take(p.num_cards_in_hand).Select(h => h.index_to_deck)) + "]";
-
-	/// <summary>The names, budgets and bets on the table.</summary>
-	static string Shown(string screen) => string.Join("\n", screen.Split('\n').Where(l => l.StartsWith("playerInfo") || l.StartsWith("playerBudget") || l.StartsWith("coinsPile")));
 }
