@@ -3991,7 +3991,7 @@ public class GameManager : MonoBehaviour
         // placed.
         if (player[heIndex].num_cards_in_hand == 1)
         {
-            player[heIndex].bet = Scommessa;
+            player[heIndex].bet = DiscretizeBet(Scommessa);
         }
         return returnValue;
     }

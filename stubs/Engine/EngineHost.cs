@@ -17,7 +17,7 @@ public static class EngineHost
 	internal static double clock;
 
 	static string prefsPath = "PlayerPrefs.txt";
-	static int shownUrls, shownSounds;
+	static int shownUrls, shownSounds, shownAds;
 	static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 	/// <summary>The PlayerPrefs file; setting it drops the prefs held in memory.</summary>
@@ -43,7 +43,8 @@ public static class EngineHost
 		OpenedUrls.Clear();
 		PlayedSounds.Clear();
 		Errors.Clear();
-		shownUrls = shownSounds = 0;
+		GoogleMobileAds.Api.AdsRecord.Calls.Clear();
+		shownUrls = shownSounds = shownAds = 0;
 		QuitRequested = false;
 		PlayerPrefs.Unload();
 		Screen.SetResolution(1080, 1920, true);
@@ -145,7 +146,7 @@ public static class EngineHost
 
 	/// <summary>
 	/// "path: text" for each enabled Text on an active object, in scene order (line breaks shown as \n),
-	/// then "opened: URL" and "sound: NAME" for what was recorded since the last listing.
+	/// then "opened: URL", "sound: NAME" and "ad: CALL" for what was recorded since the last listing.
 	/// </summary>
 	public static string ScreenText()
 	{
@@ -158,6 +159,8 @@ public static class EngineHost
 			lines.Add("opened: " + OpenedUrls[shownUrls]);
 		for (; shownSounds < PlayedSounds.Count; shownSounds++)
 			lines.Add("sound: " + PlayedSounds[shownSounds]);
+		for (; shownAds < GoogleMobileAds.Api.AdsRecord.Calls.Count; shownAds++)
+			lines.Add("ad: " + GoogleMobileAds.Api.AdsRecord.Calls[shownAds]);
 		return string.Join("\n", lines);
 	}
 

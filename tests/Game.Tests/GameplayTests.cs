@@ -6,7 +6,7 @@ using Xunit;
 public class GameplayTests
 {
 	/// <summary>Steps frame by frame, staying at each of the owner's turns, until the score screen shows; returns each hand's banco.</summary>
-	static List<int> StayUntilScore(Table table)
+	static List<int> StayUntilScore(Table table, Action eachFrame = null)
 	{
 		List<int> bancos = new List<int>();
 		renravikBetWheel wheel = table.Manager.playerControls;
@@ -14,6 +14,7 @@ public class GameplayTests
 		{
 			if (bancos.Count < table.Get<int>("Mano"))
 				bancos.Add(table.Get<int>("Banco"));
+			eachFrame?.Invoke();
 			if (wheel.gameObject.activeInHierarchy && wheel.buttonStay.gameObject.activeInHierarchy)
 				table.Tap("buttonStay");
 			else
@@ -161,6 +162,32 @@ public class GameplayTests
 		table.Restart();
 		Assert.False(table.CanTap("buttonContinue"));
 		Assert.Equal(1, table.Manager.myStats.played);
+	}
+
+	[Fact]
+	public void AIBetsAndBudgetsKeepToStepsOfTheMinimumBet()
+	{
+		using Table table = new Table();
+		UnityEngine.Random.InitState(5);
+		StartFiveHands(table);
+		float minBet = table.Get<float>("minBet"), maxBet = table.Get<float>("maxBet");
+		int bets = 0;
+		StayUntilScore(table, () =>
+		{
+			for (int seat = 1; seat < 6; seat++)
+			{
+				float bet = table.Player(seat).bet;
+				if (table.Player(seat).type != PlayerModel.playerType.AI || bet == 0)
+					continue;
+				bets++;
+				Assert.InRange(bet, minBet, maxBet);
+				Assert.Equal(0, bet % minBet);
+			}
+		});
+		Assert.True(bets > 0);
+		table.Wait(5);
+		for (int seat = 0; seat < 6; seat++)
+			Assert.Equal(0, table.Player(seat).budget % minBet);
 	}
 
 	[Fact]
