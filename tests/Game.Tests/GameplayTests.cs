@@ -41,7 +41,6 @@ public class GameplayTests
 		CultureInfo.CurrentUICulture = new CultureInfo("it-IT");
 		try
 		{
-			AdsRecord.Calls.Clear();
 			using Table table = new Table();
 			Assert.Contains("mainMenu/Canvas/buttonStartNewGame/Text: Nuova partita", table.Screen);
 			Assert.False(table.CanTap("buttonContinue"));
@@ -240,7 +239,6 @@ public class GameplayTests
 	public void WinnerScreenShowsAnInterstitialFromTheThirdGameOn()
 	{
 		using Table table = new Table();
-		AdsRecord.Calls.Clear();
 		for (int game = 1; game <= 3; game++)
 		{
 			UnityEngine.Random.InitState(game);

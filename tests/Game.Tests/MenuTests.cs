@@ -152,7 +152,6 @@ public class MenuTests
 	public void PaidPurchaseRemovesTheAds()
 	{
 		using Table table = new Table();
-		AdsRecord.Calls.Clear();
 		table.Wait(11);
 		table.Tap("buttonHelp");
 		table.Tap("buttonNoAds");
