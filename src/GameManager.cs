@@ -1459,7 +1459,7 @@ public class GameManager : MonoBehaviour
         }
         cards_sorting[0] = cardIndex;
 
-        for (int i = benny; i < 40; i++)
+        for (int i = 0; i <= benny; i++)
         {
             deck[cards_sorting[i]].spriteRenderer.sortingOrder = i;
         }
@@ -2010,7 +2010,7 @@ public class GameManager : MonoBehaviour
                     Vector2 TagPos = LCTransformPoint(playerBetPos, indexPlayer);
                     coinsPiles[indexPlayer].relativePosition = new Vector3(TagPos.x, TagPos.y, 0);
                     coinsPiles[indexPlayer].moveTo(new Vector3(screenX0 + TagPos.x, screenY0 + TagPos.y, 0), false);
-                    audio.PlayOneShot(sound_coin_start, soundVolume);
+                    if (there_is_sound) audio.PlayOneShot(sound_coin_start, soundVolume);
                     // Only non-human seats pause after betting, so the human gets an immediate
                     // response.
                     if (indexPlayer != 0) yield return new WaitForSeconds(HoldTime);

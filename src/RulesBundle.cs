@@ -12,7 +12,7 @@ public class RulesBundle {
     public int DifficultyLevelStore; // 0:Hard, 1:Medium, 2:Easy
 
 
-    private void Awake() {
+    public RulesBundle() {
         Instance = this;
     }
 

@@ -25,6 +25,7 @@ public class gameViewUI : MonoBehaviour {
 	public GameObject mpOpponentWaiting;
 	float messageWaitingTime = 1.0f;
 	float playerGameMessageWaitingTime = 0.5f;
+	Coroutine tipMessageCoroutine;
 	
 	/// <summary>
 	/// Indexed by the integer value of GameManager.playerActionType, so the enum order must match
@@ -68,9 +69,10 @@ public class gameViewUI : MonoBehaviour {
 	
 	public void showMessage(string textMessage)
 	{
-		// Each call starts an independent coroutine, so overlapping tips share the same object and
-		// fight over its alpha.
-		StartCoroutine (ShowAnimateMessage (textMessage));
+		// A new tip stops the one still showing, so the older fade cannot hide the newer message.
+		if (tipMessageCoroutine != null)
+			StopCoroutine (tipMessageCoroutine);
+		tipMessageCoroutine = StartCoroutine (ShowAnimateMessage (textMessage));
 	}
 	
 	IEnumerator ShowAnimateMessage(string textMessage)

@@ -86,10 +86,10 @@ public class mainMenuView : MonoBehaviour {
 		buttonMultiplayer.gameObject.SetActive(!doShow);
 		multiplayerButtonsContainer.SetActive(doShow);
 		buttonInvitePlayer.gameObject.SetActive(doShow);
-		// The invite state is applied after the find button is toggled, and it hides the find
-		// button while an invitation is pending.
+		// The invite state is applied first; the find button then shows only while no invitation
+		// is pending.
 		invitingPlayer(myMPHandler.invitingPlayer);
-		buttonFindPlayer.gameObject.SetActive(doShow);
+		buttonFindPlayer.gameObject.SetActive(doShow && !myMPHandler.invitingPlayer);
 		// Runs after invitingPlayer and only sets the spinner and label, so it cannot undo the
 		// hiding done there.
 		searchingPlayer (myMPHandler.searchingPlayer);

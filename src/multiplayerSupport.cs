@@ -412,7 +412,8 @@ public class multiplayerSupport : MonoBehaviour
 			StartCoroutine(this.renravikMPcreateJoinTable(delegateReference.myRules));
 		}
 
-		if (!this.renravikMPisUp)
+		// An ID loaded from the preferences starts the search at once; that is no error.
+		if (!this.renravikMPisUp && !searchingPlayer)
 		{
 			uiManager.MPMatchingError();
 		}
@@ -594,8 +595,9 @@ public class multiplayerSupport : MonoBehaviour
 					this.renravikTable = this.renravikTableTMP;
 				}
 				yield return new WaitForSeconds(this.renravikTable.pollFrequencyAutomatch);
-				// Polling stops once a match has begun, which prevents a second game start.
-				if (!iAmInMultiplayer) StartCoroutine(this.renravikMPcreateJoinTable(delegateReference.myRules));
+				// Polling stops once a match has begun, which prevents a second game start, or once
+				// the search is cancelled.
+				if (!iAmInMultiplayer && searchingPlayer) StartCoroutine(this.renravikMPcreateJoinTable(delegateReference.myRules));
 			}
 		}
 

@@ -120,6 +120,8 @@ public class winnerView : MonoBehaviour
 
 	void RequestInterstitials()
 	{
+		if (interstitial != null)
+			interstitial.Destroy();
 		interstitial = new InterstitialAd(adUnitId);
 		
 		// Limits served ads to the teen content rating.

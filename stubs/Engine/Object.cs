@@ -250,6 +250,12 @@ namespace UnityEngine
 			co.Advance();
 			return co;
 		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null)
+				routine.done = true;
+		}
 	}
 
 	public class WaitForSeconds

@@ -105,6 +105,13 @@ public class MenuTests
 		Assert.Contains("soundsView/Canvas/buttonSounds/Text: Off", screen);
 		Assert.Contains("soundsView/Canvas/buttonSoundVolume/Text: 100%", screen);
 		Assert.DoesNotContain("sound: sound_select", screen);
+
+		// The seats' bets make no sound either.
+		table.Tap("buttonBack");
+		table.NewGame();
+		Assert.True(table.WaitForOwnerTurn());
+		Assert.Contains(table.Get<PlayerModel[]>("player").Skip(1), p => p.bet > 0);
+		Assert.DoesNotContain("sound: sound_coin_start", table.Screen);
 	}
 
 	[Fact]

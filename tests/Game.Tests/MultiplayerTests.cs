@@ -100,6 +100,29 @@ public sealed class MultiplayerTests : IDisposable
 		table.Wait(10);
 		Assert.DoesNotContain("Your opponent has left", table.Screen);
 		Assert.Equal(1, table.Manager.myStats.played);
+
+		// The stopped connection forgot the player; its ID, kept in the preferences, starts a new search.
+		table.Tap("buttonMainMenu");
+		EngineHost.Send("UIManager", "GoToMultiplayer");
+		table.Tap("buttonFindPlayer");
+		Assert.Contains("buttonFindPlayer/Text: Searching...", table.Screen);
+		Assert.Contains("TextMessage: Looking for a player.", table.Screen);
+	}
+
+	[Fact]
+	public void CancelledSearchStartsNoMatch()
+	{
+		using Table table = new Table(url);
+		EngineHost.Send("UIManager", "GoToMultiplayer");
+		table.Tap("buttonFindPlayer");
+		table.Tap("buttonFindPlayer");
+		Assert.Contains("buttonFindPlayer/Text: Find a player", table.Screen);
+
+		me = Call("user").GetProperty("playerID").GetString();
+		Assert.Equal("joined", Call("table", "gameRulesID", "0").GetProperty("tableStatus").GetString());
+		table.Wait(10);
+		Assert.DoesNotContain("waitingView", table.Screen);
+		Assert.False(table.Find<multiplayerSupport>().iAmInMultiplayer);
 	}
 
 	[Theory]
