@@ -59,13 +59,19 @@ public sealed class MultiplayerTests : IDisposable
 		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement;
 	}
 
-	/// <summary>The game searches first; the test joins its table; each reads the other's rules.</summary>
-	void Pair(Table table)
+	/// <summary>From the menu, as the host's send and a tap reach it: the game searches.</summary>
+	static void Search(Table table)
 	{
 		EngineHost.Send("UIManager", "GoToMultiplayer");
 		table.Tap("buttonFindPlayer");
 		Assert.Contains("buttonFindPlayer/Text: Searching...", table.Screen);
 		Assert.Contains("TextMessage: Looking for a player.", table.Screen);
+	}
+
+	/// <summary>The game searches first; the test joins its table; each reads the other's rules.</summary>
+	void Pair(Table table)
+	{
+		Search(table);
 
 		me = Call("user").GetProperty("playerID").GetString();
 		JsonElement joined = Call("table", "gameRulesID", "0");
@@ -103,18 +109,14 @@ public sealed class MultiplayerTests : IDisposable
 
 		// The stopped connection forgot the player; its ID, kept in the preferences, starts a new search.
 		table.Tap("buttonMainMenu");
-		EngineHost.Send("UIManager", "GoToMultiplayer");
-		table.Tap("buttonFindPlayer");
-		Assert.Contains("buttonFindPlayer/Text: Searching...", table.Screen);
-		Assert.Contains("TextMessage: Looking for a player.", table.Screen);
+		Search(table);
 	}
 
 	[Fact]
 	public void CancelledSearchStartsNoMatch()
 	{
 		using Table table = new Table(url);
-		EngineHost.Send("UIManager", "GoToMultiplayer");
-		table.Tap("buttonFindPlayer");
+		Search(table);
 		table.Tap("buttonFindPlayer");
 		Assert.Contains("buttonFindPlayer/Text: Find a player", table.Screen);
 
