@@ -2984,25 +2984,25 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	float CalcBustProbabilityFor(int ThePointingPlayer)
 	{
-		int npRimas = 0;
+		int bustingCards = 0;
 		float probability = 0;
 		int hisIndex = PointerPlayers[ThePointingPlayer];
 		float scoreHand = 0;
 		int N_cardsInDeckToPick = 0;
-        int dealer_votesAt8wild = 0;
+        int bustingUnknownCards = 0;
         int N_dorso = 0;
-        int dealer_dorso_votesAt16nat = 0;
-        int dealer_votesAt18wild = 0;
+        int bustingBackCards = 0;
+        int seenCards = 0;
         int N_unFavorevoli = 0;
-        int dealer_votesAt16nat = 0;
-        int[] deleters_Votes = new int[6];
-        int chosenOne = -1;
-        float[] deleters_Cards = new float[6];
-        int whichCards;
-        int powNCiTD, B_c1ITD, C_c1ITD, ndB, CB;
-        int leavesECnat, howMany7andHalfToHaveBeenGiven, havingBeenDeleted, whoDoDeleteThem, C_others1;
-        int leavesBCnat, BfalselyGiven, CfalselyGiven, unPossibleToAvoidThem, C_others1d;
-        int possibleToAvoidThem, totalPossibleRevoltsOfPointing;
+        int earlierSeatsShowingCards = 0;
+        int[] overSevenCards = new int[6];
+        int faceUpMattaSeat = -1;
+        float[] faceUpSums = new float[6];
+        int candidateCards;
+        int overSeven1, overSeven2, overSeven3, overSeven4, overSeven5;
+        int drawOrders1, drawOrders2, drawOrders3, drawOrders4, drawOrders5;
+        int laterDrawOrders1, laterDrawOrders2, laterDrawOrders3, laterDrawOrders4, laterDrawOrders5;
+        int bustingOrders, allOrders;
 
         for (int k = 0; k < NumSittingPlayers - 1; k++)
         {
@@ -3015,11 +3015,11 @@ public class GameManager : MonoBehaviour
             {
                 if (player[PointerPlayers[k]].current_score_total == 7.5)
                 {
-                    dealer_votesAt18wild = dealer_votesAt18wild + player[PointerPlayers[k]].num_cards_in_hand;
+                    seenCards = seenCards + player[PointerPlayers[k]].num_cards_in_hand;
                 }
                 else
                 {
-                    dealer_votesAt18wild = dealer_votesAt18wild + player[PointerPlayers[k]].num_cards_in_hand - 1;
+                    seenCards = seenCards + player[PointerPlayers[k]].num_cards_in_hand - 1;
                 }
             }
         }
@@ -3030,14 +3030,14 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            dealer_votesAt18wild = dealer_votesAt18wild + player[hisIndex].num_cards_in_hand;
+            seenCards = seenCards + player[hisIndex].num_cards_in_hand;
         }
         for (int k = 0; k < ActivePlayer; k++)
         {
             if (player[PointerPlayers[k]].num_cards_in_hand > 1 &&
                 player[PointerPlayers[k]].current_score_total != 7.5)
             {
-                dealer_votesAt16nat = dealer_votesAt16nat + 1;
+                earlierSeatsShowingCards = earlierSeatsShowingCards + 1;
             }
         }
         for (int k = 0; k < 40; k++)
@@ -3068,7 +3068,7 @@ public class GameManager : MonoBehaviour
         // With no earlier seat holding face-up cards, the probability is the share of unknown
         // cards that would push the total past 7.5. When fewer unknown cards than waiting seats
         // remain, only cards showing their back are counted.
-        if (dealer_votesAt16nat == 0)
+        if (earlierSeatsShowingCards == 0)
         {
             if ((N_cardsInDeckToPick) > N_unFavorevoli)
             {
@@ -3082,14 +3082,14 @@ public class GameManager : MonoBehaviour
                             {
                                 if ((scoreHand + CardScoreValue(k) + MinValoreMatta) > 7.5)
                                 {
-                                    dealer_votesAt8wild = dealer_votesAt8wild + 1;
+                                    bustingUnknownCards = bustingUnknownCards + 1;
                                 }
                             }
                             else
                             {
                                 if ((CardScoreValue(k) + player[hisIndex].current_score_total) > 7.5)
                                 {
-                                    dealer_votesAt8wild = dealer_votesAt8wild + 1;
+                                    bustingUnknownCards = bustingUnknownCards + 1;
                                 }
                             }
                         }
@@ -3097,7 +3097,7 @@ public class GameManager : MonoBehaviour
                         {
                             if (player[hisIndex].current_score_total == 7 && MinValoreMatta == 1)
                             {
-                                dealer_votesAt8wild = dealer_votesAt8wild + 1;
+                                bustingUnknownCards = bustingUnknownCards + 1;
                             }
                         }
                     }
@@ -3115,14 +3115,14 @@ public class GameManager : MonoBehaviour
                             {
                                 if ((scoreHand + CardScoreValue(k) + MinValoreMatta) > 7.5)
                                 {
-                                    dealer_dorso_votesAt16nat = dealer_dorso_votesAt16nat + 1;
+                                    bustingBackCards = bustingBackCards + 1;
                                 }
                             }
                             else
                             {
                                 if ((CardScoreValue(k) + player[hisIndex].current_score_total) > 7.5)
                                 {
-                                    dealer_dorso_votesAt16nat = dealer_dorso_votesAt16nat + 1;
+                                    bustingBackCards = bustingBackCards + 1;
                                 }
                             }
                         }
@@ -3130,7 +3130,7 @@ public class GameManager : MonoBehaviour
                         {
                             if (player[hisIndex].current_score_total == 7 && MinValoreMatta == 1)
                             {
-                                dealer_dorso_votesAt16nat = dealer_dorso_votesAt16nat + 1;
+                                bustingBackCards = bustingBackCards + 1;
                             }
                         }
                     }
@@ -3138,19 +3138,19 @@ public class GameManager : MonoBehaviour
             }
             if ((N_cardsInDeckToPick) > N_unFavorevoli)
             {
-                probability = ((float)dealer_votesAt8wild) / ((float)N_cardsInDeckToPick);
+                probability = ((float)bustingUnknownCards) / ((float)N_cardsInDeckToPick);
             }
             else
             {
-                probability = ((float)dealer_dorso_votesAt16nat) / ((float)N_dorso);
+                probability = ((float)bustingBackCards) / ((float)N_dorso);
             }
         }
         else
         {
             for (int k = 0; k < 6; k++)
             {
-                deleters_Votes[k] = 0;
-                deleters_Cards[k] = 0;
+                overSevenCards[k] = 0;
+                faceUpSums[k] = 0;
             }
             for (int k = 0; k < ThePointingPlayer; k++)
             {
@@ -3161,19 +3161,19 @@ public class GameManager : MonoBehaviour
                     {
                         if (CardScoreValue(player[PointerPlayers[k]].hand[j].index_to_deck) != MATTA_VALUE)
                         {
-                            deleters_Cards[k] = deleters_Cards[k] +
+                            faceUpSums[k] = faceUpSums[k] +
                                 CardScoreValue(player[PointerPlayers[k]].hand[j].index_to_deck);
                         }
                         else
                         {
-                            chosenOne = PointerPlayers[k];
+                            faceUpMattaSeat = PointerPlayers[k];
                         }
                     }
                 }
             }
             if (N_cardsInDeckToPick - N_unFavorevoli > 0)
             {
-                whichCards = N_cardsInDeckToPick;
+                candidateCards = N_cardsInDeckToPick;
                 for (int k = 0; k < 40; k++)
                 {
                     if ( (deck[k].played == false) && (k != player[hisIndex].hand[0].index_to_deck) )
@@ -3182,18 +3182,18 @@ public class GameManager : MonoBehaviour
                         {
                             if (CardScoreValue(k) != MATTA_VALUE)
                             {
-                                if (PointerPlayers[j] != chosenOne)
+                                if (PointerPlayers[j] != faceUpMattaSeat)
                                 {
-                                    if ((deleters_Cards[j] + CardScoreValue(k)) > 7)
+                                    if ((faceUpSums[j] + CardScoreValue(k)) > 7)
                                     {
-                                        deleters_Votes[j] = deleters_Votes[j] + 1;
+                                        overSevenCards[j] = overSevenCards[j] + 1;
                                     }
                                 }
                                 else
                                 {
-                                    if ((deleters_Cards[j] + MinValoreMatta + CardScoreValue(k)) > 7)
+                                    if ((faceUpSums[j] + MinValoreMatta + CardScoreValue(k)) > 7)
                                     {
-                                        deleters_Votes[j] = deleters_Votes[j] + 1;
+                                        overSevenCards[j] = overSevenCards[j] + 1;
                                     }
                                 }
                             }
@@ -3202,11 +3202,11 @@ public class GameManager : MonoBehaviour
                                 if (player[PointerPlayers[j]].current_score_total == 7 &&
                                         MinValoreMatta == 1)
                                 {
-                                    deleters_Votes[j] = deleters_Votes[j] + 1;
+                                    overSevenCards[j] = overSevenCards[j] + 1;
                                 }
                                 else if (player[PointerPlayers[j]].current_score_total == 0.5)
                                 {
-                                    deleters_Votes[j] = deleters_Votes[j] + 1;
+                                    overSevenCards[j] = overSevenCards[j] + 1;
                                 }
                             }
                         }
@@ -3216,14 +3216,14 @@ public class GameManager : MonoBehaviour
                             {
                                 if ((scoreHand + CardScoreValue(k) + MinValoreMatta) > 7.5)
                                 {
-                                    npRimas = npRimas + 1;
+                                    bustingCards = bustingCards + 1;
                                 }
                             }
                             else
                             {
                                 if ((CardScoreValue(k) + player[hisIndex].current_score_total) > 7.5)
                                 {
-                                    npRimas = npRimas + 1;
+                                    bustingCards = bustingCards + 1;
                                 }
                             }
                         }
@@ -3232,7 +3232,7 @@ public class GameManager : MonoBehaviour
                             if (player[hisIndex].current_score_total == 7 &&
                                     MinValoreMatta == 1)
                             {
-                                npRimas = npRimas + 1;
+                                bustingCards = bustingCards + 1;
                             }
                         }
                     }
@@ -3240,7 +3240,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                whichCards = N_dorso;
+                candidateCards = N_dorso;
                 for (int k = 0; k < 40; k++)
                 {
                     if (deck[k].dorso == true && k != player[hisIndex].hand[0].index_to_deck)
@@ -3249,18 +3249,18 @@ public class GameManager : MonoBehaviour
                         {
                             if (CardScoreValue(k) != MATTA_VALUE)
                             {
-                                if (PointerPlayers[j] != chosenOne)
+                                if (PointerPlayers[j] != faceUpMattaSeat)
                                 {
-                                    if ((deleters_Cards[j] + CardScoreValue(k)) > 7)
+                                    if ((faceUpSums[j] + CardScoreValue(k)) > 7)
                                     {
-                                        deleters_Votes[j] = deleters_Votes[j] + 1;
+                                        overSevenCards[j] = overSevenCards[j] + 1;
                                     }
                                 }
                                 else
                                 {
-                                    if ((deleters_Cards[j] + MinValoreMatta + CardScoreValue(k)) > 7)
+                                    if ((faceUpSums[j] + MinValoreMatta + CardScoreValue(k)) > 7)
                                     {
-                                        deleters_Votes[j] = deleters_Votes[j] + 1;
+                                        overSevenCards[j] = overSevenCards[j] + 1;
                                     }
                                 }
                             }
@@ -3268,11 +3268,11 @@ public class GameManager : MonoBehaviour
                             {
                                 if (player[PointerPlayers[j]].current_score_total == 7 && MinValoreMatta == 1)
                                 {
-                                    deleters_Votes[j] = deleters_Votes[j] + 1;
+                                    overSevenCards[j] = overSevenCards[j] + 1;
                                 }
                                 else if (player[PointerPlayers[j]].current_score_total == 0.5)
                                 {
-                                    deleters_Votes[j] = deleters_Votes[j] + 1;
+                                    overSevenCards[j] = overSevenCards[j] + 1;
                                 }
                             }
                         }
@@ -3282,14 +3282,14 @@ public class GameManager : MonoBehaviour
                             {
                                 if ((scoreHand + CardScoreValue(k) + MinValoreMatta) > 7.5)
                                 {
-                                    npRimas = npRimas + 1;
+                                    bustingCards = bustingCards + 1;
                                 }
                             }
                             else
                             {
                                 if ((CardScoreValue(k) + player[hisIndex].current_score_total) > 7.5)
                                 {
-                                    npRimas = npRimas + 1;
+                                    bustingCards = bustingCards + 1;
                                 }
                             }
                         }
@@ -3297,7 +3297,7 @@ public class GameManager : MonoBehaviour
                         {
                             if (player[PointerPlayers[ActivePlayer]].current_score_total == 7 && MinValoreMatta == 1)
                             {
-                                npRimas = npRimas + 1;
+                                bustingCards = bustingCards + 1;
                             }
                         }
                     }
@@ -3310,54 +3310,54 @@ public class GameManager : MonoBehaviour
             {
                 for (int j = k + 1; j < 6; j++)
                 {
-                    if (deleters_Votes[k] < deleters_Votes[j])
+                    if (overSevenCards[k] < overSevenCards[j])
                     {
-                        tempValue = deleters_Votes[k];
-                        deleters_Votes[k] = deleters_Votes[j];
-                        deleters_Votes[j] = tempValue;
+                        tempValue = overSevenCards[k];
+                        overSevenCards[k] = overSevenCards[j];
+                        overSevenCards[j] = tempValue;
                     }
                 }
             }
-            powNCiTD = deleters_Votes[0];
-            B_c1ITD = deleters_Votes[1];
-            C_c1ITD = deleters_Votes[2];
-            ndB = deleters_Votes[3];
-            CB = deleters_Votes[4];
+            overSeven1 = overSevenCards[0];
+            overSeven2 = overSevenCards[1];
+            overSeven3 = overSevenCards[2];
+            overSeven4 = overSevenCards[3];
+            overSeven5 = overSevenCards[4];
 
-            leavesECnat = (whichCards - 1) * (whichCards - 2) * (whichCards - 3) * (whichCards - 4);
+            drawOrders1 = (candidateCards - 1) * (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4);
 
-            howMany7andHalfToHaveBeenGiven = leavesECnat - (powNCiTD - 1) * (whichCards - 2) * (whichCards - 3) * (whichCards - 4);
+            drawOrders2 = drawOrders1 - (overSeven1 - 1) * (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4);
 
-            havingBeenDeleted = howMany7andHalfToHaveBeenGiven - (B_c1ITD - 1) * ((whichCards - 2) * (whichCards - 3) * (whichCards - 4) - (powNCiTD - 2) * (whichCards - 3) * (whichCards - 4));
+            drawOrders3 = drawOrders2 - (overSeven2 - 1) * ((candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 2) * (candidateCards - 3) * (candidateCards - 4));
 
-            whoDoDeleteThem = havingBeenDeleted - (C_c1ITD - 1) * ((whichCards - 2) * (whichCards - 3) * (whichCards - 4) - (powNCiTD - 2) * (whichCards - 3) * (whichCards - 4)
-                - (B_c1ITD - 2) * ((whichCards - 3) * (whichCards - 4) - (powNCiTD - 3) * (whichCards - 4)));
+            drawOrders4 = drawOrders3 - (overSeven3 - 1) * ((candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 2) * (candidateCards - 3) * (candidateCards - 4)
+                - (overSeven2 - 2) * ((candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 3) * (candidateCards - 4)));
 
-            C_others1 = whoDoDeleteThem - (ndB - 1) * ((whichCards - 2) * (whichCards - 3) * (whichCards - 4) - (powNCiTD - 2) * (whichCards - 3) * (whichCards - 4)
-                - (B_c1ITD - 2) * ((whichCards - 3) * (whichCards - 4) - (powNCiTD - 3) * (whichCards - 4))
-                - (C_c1ITD - 2) * ((whichCards - 3) * (whichCards - 4) - (powNCiTD - 3) * (whichCards - 4) - (B_c1ITD - 3) * (whichCards - 4 - (powNCiTD - 4))));
+            drawOrders5 = drawOrders4 - (overSeven4 - 1) * ((candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 2) * (candidateCards - 3) * (candidateCards - 4)
+                - (overSeven2 - 2) * ((candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 3) * (candidateCards - 4))
+                - (overSeven3 - 2) * ((candidateCards - 3) * (candidateCards - 4) - (overSeven1 - 3) * (candidateCards - 4) - (overSeven2 - 3) * (candidateCards - 4 - (overSeven1 - 4))));
 
-            leavesBCnat = (whichCards - 2) * (whichCards - 3) * (whichCards - 4) * (whichCards - 5);
+            laterDrawOrders1 = (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5);
 
-            BfalselyGiven = leavesBCnat - (powNCiTD - 2) * (whichCards - 3) * (whichCards - 4) * (whichCards - 5);
+            laterDrawOrders2 = laterDrawOrders1 - (overSeven1 - 2) * (candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5);
 
-            CfalselyGiven = BfalselyGiven - (B_c1ITD - 2) * ((whichCards - 3) * (whichCards - 4) * (whichCards - 5) - (powNCiTD - 3) * (whichCards - 4) * (whichCards - 5));
+            laterDrawOrders3 = laterDrawOrders2 - (overSeven2 - 2) * ((candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 3) * (candidateCards - 4) * (candidateCards - 5));
 
-            unPossibleToAvoidThem = CfalselyGiven - (C_c1ITD - 2) * ((whichCards - 3) * (whichCards - 4) * (whichCards - 5) - (powNCiTD - 3) * (whichCards - 4) * (whichCards - 5)
-                - (B_c1ITD - 3) * ((whichCards - 4) * (whichCards - 5) - (powNCiTD - 4) * (whichCards - 5)));
+            laterDrawOrders4 = laterDrawOrders3 - (overSeven3 - 2) * ((candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 3) * (candidateCards - 4) * (candidateCards - 5)
+                - (overSeven2 - 3) * ((candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 4) * (candidateCards - 5)));
 
-            C_others1d = unPossibleToAvoidThem - (ndB - 2) * ((whichCards - 3) * (whichCards - 4) * (whichCards - 5) - (powNCiTD - 3) * (whichCards - 4) * (whichCards - 5)
-                - (B_c1ITD - 3) * ((whichCards - 4) * (whichCards - 5) - (powNCiTD - 4) * (whichCards - 5))
-                - (C_c1ITD - 3) * ((whichCards - 4) * (whichCards - 5) - (powNCiTD - 4) * (whichCards - 5) - (B_c1ITD - 4) * (whichCards - 5 - (powNCiTD - 5))));
+            laterDrawOrders5 = laterDrawOrders4 - (overSeven4 - 2) * ((candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 3) * (candidateCards - 4) * (candidateCards - 5)
+                - (overSeven2 - 3) * ((candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 4) * (candidateCards - 5))
+                - (overSeven3 - 3) * ((candidateCards - 4) * (candidateCards - 5) - (overSeven1 - 4) * (candidateCards - 5) - (overSeven2 - 4) * (candidateCards - 5 - (overSeven1 - 5))));
 
-            possibleToAvoidThem = npRimas * ((whichCards - 1) * (whichCards - 2) * (whichCards - 3) * (whichCards - 4) * (whichCards - 5)
-                - (powNCiTD - 1) * leavesBCnat - (B_c1ITD - 1) * BfalselyGiven - (C_c1ITD - 1) * CfalselyGiven
-                - (ndB - 1) * unPossibleToAvoidThem - (CB - 1) * C_others1d);
+            bustingOrders = bustingCards * ((candidateCards - 1) * (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4) * (candidateCards - 5)
+                - (overSeven1 - 1) * laterDrawOrders1 - (overSeven2 - 1) * laterDrawOrders2 - (overSeven3 - 1) * laterDrawOrders3
+                - (overSeven4 - 1) * laterDrawOrders4 - (overSeven5 - 1) * laterDrawOrders5);
 
-            totalPossibleRevoltsOfPointing = (whichCards - 5) * (whichCards * (whichCards - 1) * (whichCards - 2) * (whichCards - 3) * (whichCards - 4)
-                - powNCiTD * leavesECnat - B_c1ITD * howMany7andHalfToHaveBeenGiven - C_c1ITD * havingBeenDeleted
-                - ndB * whoDoDeleteThem - CB * C_others1);
-            probability = ((float)possibleToAvoidThem) / ((float)totalPossibleRevoltsOfPointing);
+            allOrders = (candidateCards - 5) * (candidateCards * (candidateCards - 1) * (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4)
+                - overSeven1 * drawOrders1 - overSeven2 * drawOrders2 - overSeven3 * drawOrders3
+                - overSeven4 * drawOrders4 - overSeven5 * drawOrders5);
+            probability = ((float)bustingOrders) / ((float)allOrders);
         }
         return probability;
     }
