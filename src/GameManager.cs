@@ -1395,10 +1395,10 @@ public class GameManager : MonoBehaviour
             float shifty = 0;
             if (auxModule > 0)
             {
-                float petpetx = Mathf.Sin(Mathf.Asin(original.x / auxModule) - playerAngle[indexPlayer]);
-                float Someta = Mathf.Cos(Mathf.Asin(original.x / auxModule) - playerAngle[indexPlayer]);
-                shiftx = auxModule * petpetx;
-                shifty = auxModule * Someta;
+                float turnedSin = Mathf.Sin(Mathf.Asin(original.x / auxModule) - playerAngle[indexPlayer]);
+                float turnedCos = Mathf.Cos(Mathf.Asin(original.x / auxModule) - playerAngle[indexPlayer]);
+                shiftx = auxModule * turnedSin;
+                shifty = auxModule * turnedCos;
             }
             return new Vector2(playerPos0[indexPlayer].x + shiftx, playerPos0[indexPlayer].y + shifty);
         }
@@ -1415,23 +1415,23 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void bringCardToFront(int cardIndex)
     {
-        int benny = -1;
-        for (int benny_index = 39; benny_index >= 0; benny_index--)
+        int oldSlot = -1;
+        for (int slot = 39; slot >= 0; slot--)
         {
-            if (cards_sorting[benny_index] == cardIndex)
+            if (cards_sorting[slot] == cardIndex)
             {
-                benny = benny_index;
+                oldSlot = slot;
                 break;
             }
         }
 
-        for (int benny_index = benny; benny_index < 39; benny_index++)
+        for (int slot = oldSlot; slot < 39; slot++)
         {
-            cards_sorting[benny_index] = cards_sorting[benny_index + 1];
+            cards_sorting[slot] = cards_sorting[slot + 1];
         }
         cards_sorting[39] = cardIndex;
 
-        for (int i = benny; i < 40; i++)
+        for (int i = oldSlot; i < 40; i++)
         {
             deck[cards_sorting[i]].spriteRenderer.sortingOrder = i;
         }
@@ -1443,23 +1443,23 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void sendCardToBack(int cardIndex)
     {
-        int benny = -1;
-        for (int benny_index = 39; benny_index >= 0; benny_index--)
+        int oldSlot = -1;
+        for (int slot = 39; slot >= 0; slot--)
         {
-            if (cards_sorting[benny_index] == cardIndex)
+            if (cards_sorting[slot] == cardIndex)
             {
-                benny = benny_index;
+                oldSlot = slot;
                 break;
             }
         }
 
-        for (int benny_index = benny; benny_index > 0; benny_index--)
+        for (int slot = oldSlot; slot > 0; slot--)
         {
-            cards_sorting[benny_index] = cards_sorting[benny_index - 1];
+            cards_sorting[slot] = cards_sorting[slot - 1];
         }
         cards_sorting[0] = cardIndex;
 
-        for (int i = 0; i <= benny; i++)
+        for (int i = 0; i <= oldSlot; i++)
         {
             deck[cards_sorting[i]].spriteRenderer.sortingOrder = i;
         }
@@ -1634,9 +1634,9 @@ public class GameManager : MonoBehaviour
 
     void flipCoveredCardForPlayer(int indexPlayer, bool faceUp=true)
     {
-        int thatCardVariable = player[indexPlayer].hand[0].index_to_deck;
-        AddObjectToAnimationStack(deck[thatCardVariable].gameObject, animatedObjectType.Card);
-        deck[thatCardVariable].ToggleFace(faceUp, deckHandler);
+        int coveredCard = player[indexPlayer].hand[0].index_to_deck;
+        AddObjectToAnimationStack(deck[coveredCard].gameObject, animatedObjectType.Card);
+        deck[coveredCard].ToggleFace(faceUp, deckHandler);
         DrawCoveredCardForPlayer(indexPlayer, false);
     }
 
@@ -1796,10 +1796,10 @@ public class GameManager : MonoBehaviour
             audio.PlayOneShot(sound_fruscio, soundVolume);
         }
 
-        var ZaPointer = -1;
+        var dealtCard = -1;
         if (top_index >= 0)
         {
-            ZaPointer = deck_pointer[pickDeckTopCard()];
+            dealtCard = deck_pointer[pickDeckTopCard()];
         }
         else
         {
@@ -1808,9 +1808,9 @@ public class GameManager : MonoBehaviour
 
         if (giocatore_index > 0)
         {
-            remove_from_unknowns_pointer(ZaPointer);
+            remove_from_unknowns_pointer(dealtCard);
         }
-        placeCardInPlayerHand(ZaPointer, giocatore_index, doAnimate);
+        placeCardInPlayerHand(dealtCard, giocatore_index, doAnimate);
     }
 
     /// <summary>
@@ -1934,20 +1934,20 @@ public class GameManager : MonoBehaviour
 
     int IsOwnerPlayingAlone()
     {
-        int wordOwnerIndex = -1, howManyGuests = 0;
+        int ownerIndex = -1, howManyGuests = 0;
         for ( int i = 0; i<NumPlayers; i++)
         {
             if ( player[i].type == PlayerModel.playerType.Owner)
             {
-                wordOwnerIndex = i;
+                ownerIndex = i;
             }
             if (player[i].type == PlayerModel.playerType.Guest)
             {
                 howManyGuests++;
             }
         }
-        if ( howManyGuests > 0) wordOwnerIndex = -1;
-        return wordOwnerIndex;
+        if ( howManyGuests > 0) ownerIndex = -1;
+        return ownerIndex;
     }
 
     bool IsBancoAlone()
@@ -2393,7 +2393,7 @@ public class GameManager : MonoBehaviour
     void StartMano()
     {
         bool somebodyToBeKicked = false;
-        bool borghesianaTime = false;
+        bool shuffleAgain = false;
         if (Mano > 0)
         {
 			// A startingBudget of 0 or less turns off kicking and the cash-out check.
@@ -2423,7 +2423,7 @@ public class GameManager : MonoBehaviour
             // hand reshuffles.
             if (BancoGoesAt == 1 || somebodyToBeKicked || ShuffleDeckAt == 1 || ThereIsMatta >= 0 || WhoHas7mezzoRealeFirst >= 0)
             {
-                borghesianaTime = true;
+                shuffleAgain = true;
             }
 
             if (BancoGoesAt == 1)
@@ -2470,7 +2470,7 @@ public class GameManager : MonoBehaviour
 
         // refresh deck
         drawDeck();
-        if (borghesianaTime)
+        if (shuffleAgain)
         {
             ShuffleDeck();
             drawDeck();
@@ -3364,18 +3364,18 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// The banco draws when the player bets it expects to win are a large enough share of the bets
-	/// at stake. photogapProb2 is the total at stake, with seven and a half reale counted double.
-	/// photogapProb1 and photogapProb collect the bets the banco should beat.
+	/// at stake. totalStake is the total at stake, with seven and a half reale counted double.
+	/// stakeShowingAtLeastBanco and stakeLikelyAhead collect the bets the banco should beat.
 	/// </summary>
 	bool ChooseTacticsForBanco()
 	{
 		bool returnValue = false; // non chiede carta
 		bool openPlayerFound = false;
         bool someoneGot7andHalf = false;
-		float photogapProb = 0;
-		float photogapProb1 = 0;
-		float photogapProb2 = 0;
-        float mostProbableConvenientTake = 0;
+		float stakeLikelyAhead = 0;
+		float stakeShowingAtLeastBanco = 0;
+		float totalStake = 0;
+        float stakeToBeat = 0;
 		int somebodyTookCards = 0;
 		// With no players besides the banco, it never draws.
 		openPlayerFound = ( NumSittingPlayers-1 ) > 0;
@@ -3423,25 +3423,25 @@ public class GameManager : MonoBehaviour
 				{
 					if (player[PointerPlayers[k]].Ha7mezzoReale)
 					{
-						photogapProb2 =
-							photogapProb2 + (2 * player[PointerPlayers[k]].bet);
+						totalStake =
+							totalStake + (2 * player[PointerPlayers[k]].bet);
 					}
 					else
 					{
-						photogapProb2 =
-							photogapProb2 + player[PointerPlayers[k]].bet;
+						totalStake =
+							totalStake + player[PointerPlayers[k]].bet;
 					}
 					if (player[PointerPlayers[k]].current_score_visible >= player[Banco].current_score_total)
 					{
 						if (player[PointerPlayers[k]].Ha7mezzoReale)
 						{
-							photogapProb1 =
-								photogapProb1 + (2 * player[PointerPlayers[k]].bet);
+							stakeShowingAtLeastBanco =
+								stakeShowingAtLeastBanco + (2 * player[PointerPlayers[k]].bet);
 						}
 						else
 						{
-							photogapProb1 =
-								photogapProb1 + player[PointerPlayers[k]].bet;
+							stakeShowingAtLeastBanco =
+								stakeShowingAtLeastBanco + player[PointerPlayers[k]].bet;
 						}
 					}
 					else if ((player[Banco].current_score_total - player[PointerPlayers[k]].current_score_visible) < 3
@@ -3449,23 +3449,23 @@ public class GameManager : MonoBehaviour
 									&& player[PointerPlayers[k]].num_cards_in_hand > 1
 									&& player[PointerPlayers[k]].bet <= (minBet + (maxBet - minBet) * 2 / 5))
 					{
-						photogapProb =
-							photogapProb + player[PointerPlayers[k]].bet;
+						stakeLikelyAhead =
+							stakeLikelyAhead + player[PointerPlayers[k]].bet;
 					}
 					else if ((player[PointerPlayers[k]].num_cards_in_hand == 1)
 									&& (player[PointerPlayers[k]].bet >= 0.7 * maxBet)
 									&& (player[Banco].current_score_total < 6))
 					{
-						photogapProb =
-							photogapProb + player[PointerPlayers[k]].bet;
+						stakeLikelyAhead =
+							stakeLikelyAhead + player[PointerPlayers[k]].bet;
 					}
 					else if ((player[PointerPlayers[k]].num_cards_in_hand == 1)
 									&& (player[PointerPlayers[k]].bet >= 0.5 * maxBet)
 									&& (player[PointerPlayers[k]].bet < 0.8 * maxBet)
 									&& (player[Banco].current_score_total <= 4))
 					{
-						photogapProb =
-							photogapProb + player[PointerPlayers[k]].bet;
+						stakeLikelyAhead =
+							stakeLikelyAhead + player[PointerPlayers[k]].bet;
 					}
 					else if ((player[PointerPlayers[k]].num_cards_in_hand == 2)
 									&& (player[PointerPlayers[k]].bet >= 0.9 * maxBet)
@@ -3473,40 +3473,40 @@ public class GameManager : MonoBehaviour
 									&& (player[Banco].current_score_total < 7) && !deck[settings_matta_index].played
 									&& (CardScoreValue(player[Banco].hand[0].index_to_deck) != MATTA_VALUE))
 					{
-						photogapProb =
-							photogapProb + player[PointerPlayers[k]].bet;
+						stakeLikelyAhead =
+							stakeLikelyAhead + player[PointerPlayers[k]].bet;
 					}
 					else if ((player[PointerPlayers[k]].num_cards_in_hand == 1)
 									&& (player[PointerPlayers[k]].bet <= 0.5 * maxBet)
 									&& (player[Banco].current_score_total < 5))
 					{
-						photogapProb =
-							photogapProb + player[PointerPlayers[k]].bet;
+						stakeLikelyAhead =
+							stakeLikelyAhead + player[PointerPlayers[k]].bet;
 					}
 				}
             }
 
             // calcolo delle probabilità che tutti i giocatori non abbiano un punteggio compreso tra
             // quello del banco e 7.5
-            mostProbableConvenientTake = photogapProb1 + photogapProb;
+            stakeToBeat = stakeShowingAtLeastBanco + stakeLikelyAhead;
             // When the favourable share equals the whole stake, the banco draws. This includes the
             // case where both sums are 0.
-            if (mostProbableConvenientTake == photogapProb2)
+            if (stakeToBeat == totalStake)
             {
                 returnValue = true;
             }
-            else if ((mostProbableConvenientTake / photogapProb2) > 0.5)
+            else if ((stakeToBeat / totalStake) > 0.5)
             {
 				if ( (int)player[Banco].ai_index == 0 )
 				{
-					if ( (mostProbableConvenientTake / photogapProb2 > 0.75) && (player[Banco].current_score_total <= 5) )
+					if ( (stakeToBeat / totalStake > 0.75) && (player[Banco].current_score_total <= 5) )
 					{
 						returnValue = true;
 					}
 				}
 				else if (player[Banco].ai_index == PlayerModel.aiIndex.ai_index_SCHEMATICO)
                 {
-                    if ( (mostProbableConvenientTake / photogapProb2) > 0.75)
+                    if ( (stakeToBeat / totalStake) > 0.75)
                     {
                         returnValue = true;
                     }
@@ -3515,13 +3515,13 @@ public class GameManager : MonoBehaviour
                          player[Banco].ai_index == PlayerModel.aiIndex.ai_index_SMALIZIATO ||
                          player[Banco].ai_index == PlayerModel.aiIndex.ai_index_AVVENTATO)
                 {
-                    float RISB = 0;
-                    RISB = AIsP[(int)player[Banco].ai_index, 4];
-                    float pB = 0;
-                    pB = CalcBustProbabilityFor(ActivePlayer);
-                    float probBoundary = 0;
-                    probBoundary = CalcBustRiskBoundaryForBanco(mostProbableConvenientTake / photogapProb2, RISB);
-                    if (pB < probBoundary)
+                    float riskLimit = 0;
+                    riskLimit = AIsP[(int)player[Banco].ai_index, 4];
+                    float bustProbability = 0;
+                    bustProbability = CalcBustProbabilityFor(ActivePlayer);
+                    float bustRiskBoundary = 0;
+                    bustRiskBoundary = CalcBustRiskBoundaryForBanco(stakeToBeat / totalStake, riskLimit);
+                    if (bustProbability < bustRiskBoundary)
                     {
                         returnValue = true;
                     }
@@ -3765,12 +3765,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This quadratic gives 1 - RIB at Ratio 0 and 1 at Ratio 1. For example, with RIB 2.1 and
-    /// Ratio 0.5: -0.2 × 0.25 + 2.3 × 0.5 - 1.1 = 0.0.
+    /// This quadratic gives 1 - riskLimit at Ratio 0 and 1 at Ratio 1. For example, with riskLimit
+    /// 2.1 and Ratio 0.5: -0.2 × 0.25 + 2.3 × 0.5 - 1.1 = 0.0.
     /// </summary>
-    float CalcBustRiskBoundaryForBanco(float Ratio, float RIB)
+    float CalcBustRiskBoundaryForBanco(float Ratio, float riskLimit)
     {
-        float Q = (4-2*RIB) * Ratio * Ratio + (3*RIB-4) * Ratio + (1-RIB);
+        float Q = (4-2*riskLimit) * Ratio * Ratio + (3*riskLimit-4) * Ratio + (1-riskLimit);
         return Q;
     }
 
@@ -3783,9 +3783,9 @@ public class GameManager : MonoBehaviour
 	{
 		bool returnValue = false;
         int heIndex = PointerPlayers[ActivePlayer];
-        float PB = 0;
-		float RISB = 0;
-		float CF = 0;
+        float bustProbability = 0;
+		float riskLimit = 0;
+		float minBetFactor = 0;
         float Scommessa = 0;
         bool it_is_a_bluff = false;
         bool it_is_a_bluff_RubaRuota = false;
@@ -3842,8 +3842,8 @@ public class GameManager : MonoBehaviour
         {
             // AIsP columns 2 and 3 hold the risk limit and the minimum bet factor for styles 2 to
             // 4. Column 4 holds the banco's risk limit.
-            RISB = AIsP[(int)(player[heIndex].ai_index), 2];
-            CF = AIsP[(int)(player[heIndex].ai_index), 3];
+            riskLimit = AIsP[(int)(player[heIndex].ai_index), 2];
+            minBetFactor = AIsP[(int)(player[heIndex].ai_index), 3];
             if (player[heIndex].num_cards_in_hand == 1 &&
                 CardScoreValue(player[heIndex].hand[0].index_to_deck) == MATTA_VALUE)
             {
@@ -3874,9 +3874,9 @@ public class GameManager : MonoBehaviour
                     }
                     else
                     {
-                        PB = CalcBustProbabilityFor(ActivePlayer);
-                        float askingStayBoundaryforPlayer = AskStayBoundary(RISB);
-                        if (PB < askingStayBoundaryforPlayer) // Chiede carta
+                        bustProbability = CalcBustProbabilityFor(ActivePlayer);
+                        float askingStayBoundaryforPlayer = AskStayBoundary(riskLimit);
+                        if (bustProbability < askingStayBoundaryforPlayer) // Chiede carta
                         {
                             returnValue = true;
                         }
@@ -3884,9 +3884,9 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    PB = CalcBustProbabilityFor(ActivePlayer);
-                    float askingStayBoundaryforPlayer = AskStayBoundary(RISB);
-                    if (PB < askingStayBoundaryforPlayer) // Chiede carta
+                    bustProbability = CalcBustProbabilityFor(ActivePlayer);
+                    float askingStayBoundaryforPlayer = AskStayBoundary(riskLimit);
+                    if (bustProbability < askingStayBoundaryforPlayer) // Chiede carta
                     {
                         returnValue = true;
                     }
@@ -3909,7 +3909,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    Scommessa = BetPerBustProbability(PB, player[heIndex].current_score_total, RISB, CF);
+                    Scommessa = BetPerBustProbability(bustProbability, player[heIndex].current_score_total, riskLimit, minBetFactor);
                 }
                 if (player[heIndex].ai_index == PlayerModel.aiIndex.ai_index_RAGIONIERE)
                 {
@@ -4003,7 +4003,7 @@ public class GameManager : MonoBehaviour
     bool CheckForBluffARuota()
     {
         int heIndex = PointerPlayers[ActivePlayer];
-        bool RR = false;
+        bool doBluff = false;
         int numApparent7pt5 = 0;
         int numApparentAlto = 0;
         for (int k = 0; k < ActivePlayer; k++)
@@ -4016,9 +4016,9 @@ public class GameManager : MonoBehaviour
         numApparentAlto = CountHighCardsInTheDeck();
         if ( numApparent7pt5 >= 2 && player[heIndex].current_score_total >= 3 && numApparentAlto>=2)
         {
-            RR = true;
+            doBluff = true;
         }
-        return RR;
+        return doBluff;
     }
     int CountHighCardsInTheDeck()
     {
@@ -4036,20 +4036,20 @@ public class GameManager : MonoBehaviour
         return numApparentAlto;
     }
     /// <summary>
-    /// Range(0, 39) yields 0 to 38, so lol &lt; 20 passes 20 times in 39. A bluff also needs at
+    /// Range(0, 39) yields 0 to 38, so roll &lt; 20 passes 20 times in 39. A bluff also needs at
     /// least two high cards unplayed and a seat in the first two turn slots.
     /// </summary>
     bool CheckForRandomBluff()
     {
-        bool BB = false;
+        bool doBluff = false;
         int numApparentAlto = 0;
         numApparentAlto = CountHighCardsInTheDeck();
-        int lol = UnityEngine.Random.Range(0, 39);
-        if (numApparentAlto >= 2 && ActivePlayer <= 1 && lol < 20)
+        int roll = UnityEngine.Random.Range(0, 39);
+        if (numApparentAlto >= 2 && ActivePlayer <= 1 && roll < 20)
         {
-            BB = true;
+            doBluff = true;
         }
-        return BB;
+        return doBluff;
     }
 
 
