@@ -1258,7 +1258,7 @@ public class GameManager : MonoBehaviour
         cards_sorting = new int[40];
         for (int i = 0; i < 40; i++)
         {
-            GameObject newInstance = Instantiate(cardPrefab) as GameObject;
+            GameObject newInstance = Instantiate(cardPrefab);
             deck[i] = newInstance.GetComponent<CardModel>();
             deck[i].cardIndex = i;
             deck[i].ToggleFace(false, deckHandler);
@@ -1340,10 +1340,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void remove_from_unknowns_pointer(int this_index)
     {
-        var b = this_index;
         for (int j = 0; j < num_unknowns; j++)
         {
-            if (unknowns[j] == b)
+            if (unknowns[j] == this_index)
             {
                 for (int k = j; k < num_unknowns - 1; k++)
                 {
@@ -2794,9 +2793,8 @@ public class GameManager : MonoBehaviour
     /// hold one, the player pays a single bet. On equal ordinary scores the banco wins, because the
     /// comparison uses &gt;=.
     /// </summary>
-    void RegolaBilancioBancoVs(int ThePlayer)
+    void RegolaBilancioBancoVs(int withPlayer)
     {
-        int withPlayer = ThePlayer;
         if (player[Banco].current_score_total == 0) // sballo del banco
         {
             if (player[withPlayer].Ha7mezzoReale)
@@ -2995,9 +2993,9 @@ public class GameManager : MonoBehaviour
         int seenCards = 0;
         int N_unFavorevoli = 0;
         int earlierSeatsShowingCards = 0;
-        int[] overSevenCards = new int[6];
+        int[] overSevenCards = new int[NumPlayers];
         int faceUpMattaSeat = -1;
-        float[] faceUpSums = new float[6];
+        float[] faceUpSums = new float[NumPlayers];
         int candidateCards;
         int overSeven1, overSeven2, overSeven3, overSeven4, overSeven5;
         int drawOrders1, drawOrders2, drawOrders3, drawOrders4, drawOrders5;
@@ -3138,16 +3136,16 @@ public class GameManager : MonoBehaviour
             }
             if ((N_cardsInDeckToPick) > N_unFavorevoli)
             {
-                probability = ((float)bustingUnknownCards) / ((float)N_cardsInDeckToPick);
+                probability = (float)bustingUnknownCards / N_cardsInDeckToPick;
             }
             else
             {
-                probability = ((float)bustingBackCards) / ((float)N_dorso);
+                probability = (float)bustingBackCards / N_dorso;
             }
         }
         else
         {
-            for (int k = 0; k < 6; k++)
+            for (int k = 0; k < NumPlayers; k++)
             {
                 overSevenCards[k] = 0;
                 faceUpSums[k] = 0;
@@ -3306,9 +3304,9 @@ public class GameManager : MonoBehaviour
             // find which chosen card is more dangerous ---------------------->>>>>
             int tempValue = 0;
             // Sorts the counts in descending order so that the largest come first.
-            for (int k = 0; k < 5; k++)
+            for (int k = 0; k < NumPlayers - 1; k++)
             {
-                for (int j = k + 1; j < 6; j++)
+                for (int j = k + 1; j < NumPlayers; j++)
                 {
                     if (overSevenCards[k] < overSevenCards[j])
                     {
@@ -3357,7 +3355,7 @@ public class GameManager : MonoBehaviour
             allOrders = (candidateCards - 5) * (candidateCards * (candidateCards - 1) * (candidateCards - 2) * (candidateCards - 3) * (candidateCards - 4)
                 - overSeven1 * drawOrders1 - overSeven2 * drawOrders2 - overSeven3 * drawOrders3
                 - overSeven4 * drawOrders4 - overSeven5 * drawOrders5);
-            probability = ((float)bustingOrders) / ((float)allOrders);
+            probability = (float)bustingOrders / allOrders;
         }
         return probability;
     }
@@ -3497,7 +3495,7 @@ public class GameManager : MonoBehaviour
             }
             else if ((stakeToBeat / totalStake) > 0.5)
             {
-				if ( (int)player[Banco].ai_index == 0 )
+				if ( player[Banco].ai_index == PlayerModel.aiIndex.ai_index_PAVIDO )
 				{
 					if ( (stakeToBeat / totalStake > 0.75) && (player[Banco].current_score_total <= 5) )
 					{
@@ -3515,12 +3513,9 @@ public class GameManager : MonoBehaviour
                          player[Banco].ai_index == PlayerModel.aiIndex.ai_index_SMALIZIATO ||
                          player[Banco].ai_index == PlayerModel.aiIndex.ai_index_AVVENTATO)
                 {
-                    float riskLimit = 0;
-                    riskLimit = AIsP[(int)player[Banco].ai_index, 4];
-                    float bustProbability = 0;
-                    bustProbability = CalcBustProbabilityFor(ActivePlayer);
-                    float bustRiskBoundary = 0;
-                    bustRiskBoundary = CalcBustRiskBoundaryForBanco(stakeToBeat / totalStake, riskLimit);
+                    float riskLimit = AIsP[(int)player[Banco].ai_index, 4];
+                    float bustProbability = CalcBustProbabilityFor(ActivePlayer);
+                    float bustRiskBoundary = CalcBustRiskBoundaryForBanco(stakeToBeat / totalStake, riskLimit);
                     if (bustProbability < bustRiskBoundary)
                     {
                         returnValue = true;
@@ -3530,8 +3525,7 @@ public class GameManager : MonoBehaviour
                 {
 					// This style reads the actual next card, deck_pointer[top_index], and draws
 					// only if it keeps the banco at 7.5 or below.
-					float scoreNextCard = 0;
-					scoreNextCard = CardScoreValue(deck_pointer[top_index]);
+					float scoreNextCard = CardScoreValue(deck_pointer[top_index]);
 					if ( player[Banco].current_score_total + scoreNextCard <= 7.5 )
 					{
 						returnValue = true;
@@ -3545,14 +3539,12 @@ public class GameManager : MonoBehaviour
 	void AI_Evaluation(int indexPlayer) // come CPU__handEvaluation();
 	{
 		if ( indexPlayer < 0 ) return;
-        int thisPlayerIndex = -1;
 		bool choice = false;
-		thisPlayerIndex = indexPlayer;
-        if (player[thisPlayerIndex].num_cards_in_hand == 1)
+        if (player[indexPlayer].num_cards_in_hand == 1)
         {
-            calculateScoreTotalForPlayer(thisPlayerIndex);
+            calculateScoreTotalForPlayer(indexPlayer);
         }
-        if (thisPlayerIndex == Banco)
+        if (indexPlayer == Banco)
         {
             choice = ChooseTacticsForBanco();
         }
@@ -3626,8 +3618,8 @@ public class GameManager : MonoBehaviour
     {
         int heIndex = PointerPlayers[ActivePlayer];
         float Scommessa = 0f;
-        float Score11 = player[heIndex].current_score_total;
-        float Score12 = player[heIndex].current_score_total + ScoreNextCard;
+        float scoreNow = player[heIndex].current_score_total;
+        float scoreWithNextCard = player[heIndex].current_score_total + ScoreNextCard;
         if (CardScoreValue(player[heIndex].hand[0].index_to_deck) == MATTA_VALUE &&
                 ScoreNextCard == 0.5f)
         {
@@ -3640,11 +3632,11 @@ public class GameManager : MonoBehaviour
         }
         else if (!ChiedeCarta)
         {
-            if (Score11 >= 6)
+            if (scoreNow >= 6)
             {
                 if (CardScoreValue(player[Banco].hand[0].index_to_deck) > 1 &&
                     CardScoreValue(player[Banco].hand[0].index_to_deck) <= 6 &&
-                    Score11 > CardScoreValue(player[Banco].hand[0].index_to_deck))
+                    scoreNow > CardScoreValue(player[Banco].hand[0].index_to_deck))
                 {
                     Scommessa = (maxBet / 10) * UnityEngine.Random.Range(8, 10);
                 }
@@ -3652,7 +3644,7 @@ public class GameManager : MonoBehaviour
                 {
                     Scommessa = (maxBet / 10) * UnityEngine.Random.Range(5, 8);
                 }
-                else if (CardScoreValue(player[Banco].hand[0].index_to_deck) >= Score11)
+                else if (CardScoreValue(player[Banco].hand[0].index_to_deck) >= scoreNow)
                 {
                     Scommessa = (maxBet / 10) * UnityEngine.Random.Range(5, 7);
                 }
@@ -3662,23 +3654,23 @@ public class GameManager : MonoBehaviour
                 Scommessa = (maxBet / 10) * UnityEngine.Random.Range(2, 3);
             }
         }
-        else if (ChiedeCarta && Score12 >= 6 && Score12 <= 7.5)
+        else if (ChiedeCarta && scoreWithNextCard >= 6 && scoreWithNextCard <= 7.5)
         {
             Scommessa = maxBet * (-0.2f * player[heIndex].current_score_total + 1.1f);
         }
-        else if (ChiedeCarta && Score12 < 6 && Score11 == 0.5f)
+        else if (ChiedeCarta && scoreWithNextCard < 6 && scoreNow == 0.5f)
         {
             Scommessa = (maxBet / 10) * UnityEngine.Random.Range(4, 6);
         }
-        else if (ChiedeCarta && Score12 < 6)
+        else if (ChiedeCarta && scoreWithNextCard < 6)
         {
             Scommessa = (maxBet / 10) * UnityEngine.Random.Range(2, 4);
         }
-        else if (ChiedeCarta && Score12 < 6 && Score11 == 0.5f)
+        else if (ChiedeCarta && scoreWithNextCard < 6 && scoreNow == 0.5f)
         {
             Scommessa = (maxBet / 10) * UnityEngine.Random.Range(2, 4);
         }
-        else if (ChiedeCarta && Score12 > 7.5)
+        else if (ChiedeCarta && scoreWithNextCard > 7.5)
         {
             Scommessa = (maxBet / 10) * UnityEngine.Random.Range(1, 2);
         }
@@ -3709,8 +3701,7 @@ public class GameManager : MonoBehaviour
             float aQuad;
             float bQuad;
             float cQuad;
-            float fShift;
-            float myBetValue;
+            float parabolaBet;
             float factor;
             float limitProb = AskStayBoundary(BustRiskLimit);
             // aL² + bL + c = (max - min) - 2(max - min) + max = min, so the curve reaches exactly
@@ -3723,14 +3714,13 @@ public class GameManager : MonoBehaviour
                     + ((1 - MinRelative) / 2) * Mathf.Sin(((player[heIndex].current_score_total - 1) * 2 * 3.14f) / 6 + 1.57f);
             if (BustProbability < limitProb)
             {
-                fShift = aQuad * (BustProbability * BustProbability) + bQuad * BustProbability + cQuad;
+                parabolaBet = aQuad * (BustProbability * BustProbability) + bQuad * BustProbability + cQuad;
             }
             else
             {
-                fShift = aQuad * (limitProb * limitProb) + bQuad * limitProb + cQuad;
+                parabolaBet = aQuad * (limitProb * limitProb) + bQuad * limitProb + cQuad;
             }
-            myBetValue = fShift * factor;
-            Scommessa = myBetValue;
+            Scommessa = parabolaBet * factor;
         }
         return Scommessa;
     }
@@ -3759,9 +3749,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     float AskStayBoundary(float BustRiskLimit)
     {
-        float bestRisk = 0;
-        bestRisk = (BustRiskLimit / 6) * (7 - player[PointerPlayers[ActivePlayer]].current_score_total);
-        return bestRisk;
+        return (BustRiskLimit / 6) * (7 - player[PointerPlayers[ActivePlayer]].current_score_total);
     }
 
     /// <summary>
@@ -3770,8 +3758,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     float CalcBustRiskBoundaryForBanco(float Ratio, float riskLimit)
     {
-        float Q = (4-2*riskLimit) * Ratio * Ratio + (3*riskLimit-4) * Ratio + (1-riskLimit);
-        return Q;
+        return (4-2*riskLimit) * Ratio * Ratio + (3*riskLimit-4) * Ratio + (1-riskLimit);
     }
 
 	/// <summary>
@@ -3790,7 +3777,7 @@ public class GameManager : MonoBehaviour
         bool it_is_a_bluff = false;
         bool it_is_a_bluff_RubaRuota = false;
 
-		if ( (int)(player[heIndex].ai_index) == 0 )
+		if ( player[heIndex].ai_index == PlayerModel.aiIndex.ai_index_PAVIDO )
 		{
             if (player[heIndex].num_cards_in_hand == 1 &&
                     CardScoreValue(player[heIndex].hand[0].index_to_deck) == MATTA_VALUE)
@@ -3838,12 +3825,12 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
-        else if ((int)(player[heIndex].ai_index) > 1 && (int)(player[heIndex].ai_index) < 5)
+        else if (player[heIndex].ai_index > PlayerModel.aiIndex.ai_index_SCHEMATICO && player[heIndex].ai_index < PlayerModel.aiIndex.ai_index_DOCTOR)
         {
             // AIsP columns 2 and 3 hold the risk limit and the minimum bet factor for styles 2 to
             // 4. Column 4 holds the banco's risk limit.
-            riskLimit = AIsP[(int)(player[heIndex].ai_index), 2];
-            minBetFactor = AIsP[(int)(player[heIndex].ai_index), 3];
+            riskLimit = AIsP[(int)player[heIndex].ai_index, 2];
+            minBetFactor = AIsP[(int)player[heIndex].ai_index, 3];
             if (player[heIndex].num_cards_in_hand == 1 &&
                 CardScoreValue(player[heIndex].hand[0].index_to_deck) == MATTA_VALUE)
             {
@@ -4042,8 +4029,7 @@ public class GameManager : MonoBehaviour
     bool CheckForRandomBluff()
     {
         bool doBluff = false;
-        int numApparentAlto = 0;
-        numApparentAlto = CountHighCardsInTheDeck();
+        int numApparentAlto = CountHighCardsInTheDeck();
         int roll = UnityEngine.Random.Range(0, 39);
         if (numApparentAlto >= 2 && ActivePlayer <= 1 && roll < 20)
         {
