@@ -155,7 +155,7 @@ public class gameViewUI : MonoBehaviour {
 		mpOpponentWaiting.SetActive (false);
 	}
 
-	public void multiplayerOpponentIsThingking(bool doShow)
+	public void multiplayerOpponentIsThinking(bool doShow)
 	{
 		mpOpponentWaiting.SetActive (doShow);
 	}

@@ -288,15 +288,15 @@ public class multiplayerSupport : MonoBehaviour
 
 		// Pre-zeroing repeats the default of a new array; the copy loop below also writes zeros
 		// past the text.
-		for (int c = 0; c < 82; c++)
+		for (int c = 0; c < MYMESSAGELENGTH; c++)
 			message[c] = 0;
 
-		byte[] nameByte = System.Text.Encoding.UTF8.GetBytes(msgToSend);
+		byte[] msgBytes = System.Text.Encoding.UTF8.GetBytes(msgToSend);
 		// Byte 0 is the type and up to 81 UTF-8 bytes of text follow; longer text is cut.
 		for (int c = 1; c < MYMESSAGELENGTH; c++)
 		{
-			if (c <= nameByte.Length)
-				message[c] = nameByte[c-1];
+			if (c <= msgBytes.Length)
+				message[c] = msgBytes[c-1];
 			else
 				message[c] = 0;
 		}
@@ -350,11 +350,11 @@ public class multiplayerSupport : MonoBehaviour
 			if (message_received.Length < 2 + 40)
 				break;
 			int mazziere = message_received[1];
-			int[] arp = new int[40];
+			int[] deckOrder = new int[40];
 			for (int c = 0; c < 40; c++ ) {
-				arp[c] = message_received[c+2];
+				deckOrder[c] = message_received[c+2];
 			}
-			delegateReference.reInitGameHandForSlave_WithMazziereAndDeck(mazziere, arp);
+			delegateReference.reInitGameHandForSlave_WithMazziereAndDeck(mazziere, deckOrder);
 			break;
 		case 0x07: //Message contenente la richiesta di inizializzazione
 			if (message_received.Length < 2)
@@ -464,17 +464,17 @@ public class multiplayerSupport : MonoBehaviour
 		if (str1Bytes.Length > str2Bytes.Length) return true;
 		if (str1Bytes.Length < str2Bytes.Length) return false;
 
-		double str1BFFs, str2BFFs;
-		str1BFFs = str2BFFs = 0;
+		double str1Weight, str2Weight;
+		str1Weight = str2Weight = 0;
 		for (int c = 0; c < str1Bytes.Length; c++)
 		{
 			if (str1Bytes[c] > str2Bytes[c])
-				str1BFFs += Mathf.Pow(2,c);
+				str1Weight += Mathf.Pow(2,c);
 			else if (str1Bytes[c] < str2Bytes[c])
-				str2BFFs += Mathf.Pow(2,c);
+				str2Weight += Mathf.Pow(2,c);
 		}
 
-		return str1BFFs > str2BFFs;
+		return str1Weight > str2Weight;
 	}
 
 	public void stopMPConnections()
@@ -558,9 +558,9 @@ public class multiplayerSupport : MonoBehaviour
 			postData = myForm.data;
 		}
 
-		WWW phpData = new WWW(myURL, postData, headers);
-		yield return phpData;
-		if (phpData.error != null)
+		WWW request = new WWW(myURL, postData, headers);
+		yield return request;
+		if (request.error != null)
 		{
 			renravikMPisUp = false;
 			searchingPlayer = false;
@@ -569,7 +569,7 @@ public class multiplayerSupport : MonoBehaviour
 		}
 		else
 		{
-			string jsonString = phpData.text;
+			string jsonString = request.text;
 			
 			this.renravikTableTMP = renravikMPTableInfo.retrieveFromJSON(jsonString);
 			// Status "none" ends polling with no retry and no UI change.
@@ -623,15 +623,15 @@ public class multiplayerSupport : MonoBehaviour
 			myForm.AddField("tableStatus", "done");
 			byte[] postData = myForm.data;
 			
-			WWW phpData = new WWW(myURL, postData, headers);
-			yield return phpData;
-			if(phpData.error != null)
+			WWW request = new WWW(myURL, postData, headers);
+			yield return request;
+			if(request.error != null)
 			{
 				yield break;
 			}
 			else
 			{
-				string jsonString = phpData.text;
+				string jsonString = request.text;
 			}
 		}
 	}
@@ -668,15 +668,15 @@ public class multiplayerSupport : MonoBehaviour
 			Dictionary<string, string> headers = myForm.headers;
 			headers["appKey"] = renravikMPappKey;
 			
-			WWW phpData = new WWW(myURL, null, headers);
-			yield return phpData;
-			if(phpData.error != null)
+			WWW request = new WWW(myURL, null, headers);
+			yield return request;
+			if(request.error != null)
 			{
 				yield break;
 			}
 			else
 			{
-				string result = phpData.text;
+				string result = request.text;
 				this.renravikPlayer = renravikMPPlayerInfo.retrieveFromJSON(result);
 			}
 			
@@ -732,9 +732,9 @@ public class multiplayerSupport : MonoBehaviour
 		myForm.AddField("message", System.Text.Encoding.UTF8.GetString(dataToSend));
 		byte[] postData = myForm.data;
 		
-		WWW phpData = new WWW(myURL, postData, headers);
-		yield return phpData;
-		if(phpData.error != null)
+		WWW request = new WWW(myURL, postData, headers);
+		yield return request;
+		if(request.error != null)
 		{
 			yield break;
 		}
@@ -749,16 +749,16 @@ public class multiplayerSupport : MonoBehaviour
 		Dictionary<string, string> headers = myForm.headers;
 		headers["appKey"] = renravikMPappKey;
 		
-		WWW phpData = new WWW(myURL, null, headers);
-		yield return phpData;
-		if(phpData.error != null)
+		WWW request = new WWW(myURL, null, headers);
+		yield return request;
+		if(request.error != null)
 		{
 			this.renravikMPcheckingMessage = false;
 			yield break;
 		}
 		else
 		{
-			string jsonString = phpData.text;
+			string jsonString = request.text;
 			
 			this.renravikPacket = renravikMPPacketInfo.retrieveFromJSON(jsonString);
 			// A server timeout ends the match even when a message is present.
