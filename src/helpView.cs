@@ -70,10 +70,9 @@ public class helpView : MonoBehaviour {
 	public void showContactUs()
 	{
 		delegateReference.playDefaultSound();
-		string mail = string.Empty;
         // The subject and body are not URL-encoded, so spaces and line breaks are passed as they
         // are to the mail client.
-        mail = "mailto:info@cardstudio.example?subject=" + Application.productName + " for Android help&body=\r\n\r\n\r\n----------------";
+        string mail = "mailto:info@cardstudio.example?subject=" + Application.productName + " for Android help&body=\r\n\r\n\r\n----------------";
         // Appends version, device and OS so support replies can be matched to the sender's setup.
         mail = mail + "\r\nVersion: " + Application.productName + ", "+ Application.version +"\r\nDevice: " + SystemInfo.deviceType + ", " + SystemInfo.deviceModel + "\r\nOS: " + SystemInfo.operatingSystem;
 		Application.OpenURL (mail);
