@@ -68,7 +68,7 @@ public class GameManager : MonoBehaviour
 	float maxBet = 50;
 	float SleepTime = 0.3f;
 	float HoldTime = 0.5f;
-	float playerHandRay;
+	float playerHandRadius;
 	float playerHandAperture = 0.75f;
 	float playerHandApertureMaxGap = 0.2f;
     float standardSleepTime = 0.1f;
@@ -1683,12 +1683,12 @@ public class GameManager : MonoBehaviour
                 }
                 // The arc radius is 1.5 card heights. The second term pulls the fan back toward
                 // the seat edge by the radius minus a quarter card.
-                playerHandRay = kh * deck[thisCardIndex].actualHeight;
+                playerHandRadius = kh * deck[thisCardIndex].actualHeight;
                 subAngle = subAngle + playerAngle[playerIndex];
-                cx = playerPos0[playerIndex].x - playerHandRay * Mathf.Sin(subAngle)
-                    + Mathf.Sin(playerAngle[playerIndex]) * ( playerHandRay - deck[thisCardIndex].actualHeight / 4 );
-                cy = playerPos0[playerIndex].y + playerHandRay * Mathf.Cos(subAngle)
-                    - Mathf.Cos(playerAngle[playerIndex]) * (playerHandRay - deck[thisCardIndex].actualHeight / 4);
+                cx = playerPos0[playerIndex].x - playerHandRadius * Mathf.Sin(subAngle)
+                    + Mathf.Sin(playerAngle[playerIndex]) * ( playerHandRadius - deck[thisCardIndex].actualHeight / 4 );
+                cy = playerPos0[playerIndex].y + playerHandRadius * Mathf.Cos(subAngle)
+                    - Mathf.Cos(playerAngle[playerIndex]) * (playerHandRadius - deck[thisCardIndex].actualHeight / 4);
 
                 placeCard(thisCardIndex, cx, cy, doAnimate);
                 deck[thisCardIndex].gameObject.transform.rotation =
